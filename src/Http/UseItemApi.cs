@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Http;
+
+namespace Http {
+    /// <summary>
+    /// Static results: a new UseItem request resets both fields until its callback runs.
+    /// </summary>
+    public class UseItemApi {
+        public static bool _success = false;
+        public static TrueOrFalseEntitiy.Result _httpCatchData = null;
+
+        /// <summary>
+        /// Needs RegistUserApi's cached result for the user key. An omitted point is posted as an
+        /// empty string.
+        /// </summary>
+        public UseItemApi(string item_id, string point = "") {
+            _success = false;
+            _httpCatchData = null;
+
+            Dictionary<string, string> post = new Dictionary<string, string>();
+            post.Add("user_key", RegistUserApi._httpCatchData.result.user.user_key);
+            post.Add("item_id", item_id);
+            post.Add("point", point);
+            post.Add("version", DeviceService.GetAppVersion());
+            Request(post);
+        }
+
+        private void Request(Dictionary<string, string> postDatas) {
+            string url = DomainData.GetApiUrl("UseItem");
+            HttpHandler.Send<TrueOrFalseEntitiy.Result>(url, postDatas, CallBack);
+        }
+
+        private void CallBack(TrueOrFalseEntitiy.Result result) {
+            _success = result == null ? false : true;
+            if (_success) {
+                _httpCatchData = result;
+            }
+        }
+    }
+}
