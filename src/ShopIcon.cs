@@ -372,9 +372,11 @@ public class ShopIcon : MonoBehaviour
                     // 枯れたジョンレノのエキスは常時使用中にしない。あくまで購入したばかりのときのみで枯れた場合は復活するので
                     if (item.item_id == "5")
                     {
-                        // This runs for every use_id whenever item 5 is held, so the in-use mark
-                        // is cleared for all TOYBOX icons, not only item 5.
-                        _usingImageObject.SetActive(false);
+                        // Only item 5's own icon loses its in-use mark.
+                        if (use_id == "5")
+                        {
+                            _usingImageObject.SetActive(false);
+                        }
                     }
                 }
                 break;
