@@ -75,23 +75,22 @@ public class SceneJobTests : GameTest
     [Fact]
     public void SelectPutsTheOwnedPieceInUseAndCancelCloses()
     {
-        User.Furniture["light"]["2"] = false;
-        User.Catches["3"] = 1;
+        User.Furniture["bed"]["2"] = false;
+        User.Catches["5"] = 1;
         Move("Shop");
-        Run("click ShopSceneManager.TabButton 1");
         Run("click ShopIcon#1.Buy");
         Assert.Single(Shown("UseButton"));
         Run("click BuyConfirmPanel.UseOK");
         Run("wait 1");
-        Assert.True(User.Furniture["light"]["2"]);
-        Assert.False(User.Furniture["light"]["1"]);
+        Assert.True(User.Furniture["bed"]["2"]);
+        Assert.False(User.Furniture["bed"]["1"]);
         Assert.True(Has(Shown("ShopIcon")[1], "InUse"));
 
         Run("click ShopIcon#0.Buy");
         Run("click BuyConfirmPanel.Cancel");
         Run("wait 1");
         Assert.Empty(Shown("BuyConfirmPanel"));
-        Assert.True(User.Furniture["light"]["2"]);
+        Assert.True(User.Furniture["bed"]["2"]);
     }
 
     [Fact]
