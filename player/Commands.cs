@@ -83,7 +83,8 @@ public static class Commands
             name = name.Substring(0, name.IndexOf('#'));
         }
         var component = Active().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(c => c.GetType().Name == name).ElementAtOrDefault(index);
-        var method = component?.GetType().GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public);
+        var method = component?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (argument == null ? 0 : 1));
         if (method == null) return "nothing to click: " + target + "\n";
         var parameters = method.GetParameters();
         var arguments = parameters.Length == 0 ? new object[0]

@@ -10,7 +10,14 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            Console.Write(Commands.Run(line));
+            try
+            {
+                Console.Write(Commands.Run(line));
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("not a number in: " + line);
+            }
         }
     }
 }
