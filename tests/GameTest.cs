@@ -45,6 +45,11 @@ public abstract class GameTest : IDisposable
     // The active objects of that name.
     protected static GameObject[] Shown(string name) => Commands.Active().Where(g => g.name == name).ToArray();
 
+    protected static bool Has(GameObject gameObject, string child) =>
+        gameObject.transform.children.Any(c => c.gameObject.name == child && c.gameObject.activeSelf);
+
+    protected static string Message => Shown("Message")[0].GetComponent<UnityEngine.UI.Text>().text;
+
     protected static GameServer.User User => Server.Users.Find(u => u.UserKey == RegistUserApi._httpCatchData.result.user.user_key);
 
     protected static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();

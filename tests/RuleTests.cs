@@ -16,8 +16,6 @@ public class RuleTests : GameTest
 {
     static GetUserEntity.UserData Data => GetUserApi._httpCatchData.result;
 
-    static string Message => Shown("Message")[0].GetComponent<Text>().text;
-
     static object Call(string method, params object[] arguments) => typeof(RoomMainSceneManager)
         .GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(RoomMainSceneManager.Instance, arguments);
 
@@ -34,9 +32,6 @@ public class RuleTests : GameTest
 
     static IEnumerable<string> Slots() => Enumerable.Range(0, 40)
         .Select(i => PlayerPrefs.GetString(PlayerPrefsConstants.CHARA_NUMBER + i, null)).Where(s => s != null);
-
-    static bool Has(GameObject gameObject, string child) =>
-        gameObject.transform.children.Any(c => c.gameObject.name == child && c.gameObject.activeSelf);
 
     [Fact]
     public void SpawnIntervalIsShortenedByHumidifierBedAndTheNewestItem()

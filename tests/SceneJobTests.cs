@@ -11,11 +11,6 @@ public class SceneJobTests : GameTest
     static string TextOf(GameObject gameObject, string child) =>
         gameObject.transform.children.First(c => c.gameObject.name == child).GetComponent<Text>().text;
 
-    static bool Has(GameObject gameObject, string child) =>
-        gameObject.transform.children.Any(c => c.gameObject.name == child && c.gameObject.activeSelf);
-
-    static string Message => Shown("Message")[0].GetComponent<Text>().text;
-
     [Fact]
     public void ShopPanelsShowEachKindsIcons()
     {
