@@ -19,12 +19,19 @@ public abstract class GameTest : IDisposable
 
     static GameTest()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        DomainData._baseUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-        listener.Stop();
+        DomainData._baseUrl = ClosedPortUrl();
         Server = new GameServer(DomainData._baseUrl);
         Server.Start();
+    }
+
+    // The address of a loopback port that nothing listens on.
+    protected static string ClosedPortUrl()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+        listener.Stop();
+        return url;
     }
 
     protected GameTest()

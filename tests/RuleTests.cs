@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Http;
 using UnityEngine;
@@ -216,10 +214,7 @@ public class RuleTests : GameTest
         Assert.Equal("Jpが足りません", Message);
 
         var url = DomainData._baseUrl;
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        DomainData._baseUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-        listener.Stop();
+        DomainData._baseUrl = ClosedPortUrl();
         try
         {
             new ConstantsApi();
