@@ -62,7 +62,7 @@ public class RoomMainSceneManager : SingletonMonoBehaviour<RoomMainSceneManager>
 
             // _progressTime is a float, so this divides as floats. For example, start 1000, end
             // 2800, last 1600 and progress 200 give 1 - 800/1800 = 0.556 of the bar left.
-            var delayRate = 1 - ((last_time + _progressTime - startTime) / (endTime - startTime));
+            var delayRate = 1 - ((last_time - startTime + _progressTime) / (endTime - startTime));
 
             _meterColorRate.transform.localScale = new Vector3(1, delayRate, 1);
 

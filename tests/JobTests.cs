@@ -46,8 +46,9 @@ public class JobTests : GameTest
         Assert.Equal(Color.white, Shown("FoodPanel")[0].GetComponent<Image>().color);
         Run("wait 65");
         Assert.Equal(2, Shown("Chara").Length);
+        Assert.Equal(1 - 65.5 / 600, Shown("MeterRate")[0].transform.localScale.y, 0.01);
         Run("wait 300");
-        Assert.True(Shown("MeterRate")[0].transform.localScale.y < 1);
+        Assert.Equal(1 - 365.5 / 600, Shown("MeterRate")[0].transform.localScale.y, 0.01);
         Run("wait 300");
         Assert.Empty(Shown("MeterRate"));
         Assert.All(Shown("FoodPanel"), p => Assert.Equal(Color.gray, p.GetComponent<Image>().color));
