@@ -1618,9 +1618,9 @@ public class RoomMainSceneManager : SingletonMonoBehaviour<RoomMainSceneManager>
     {
         bool loadFinish = true;
 
-        // This check uses the server's point value, not the on-screen total, which may already
-        // include collected points.
-        if (int.Parse(GetUserApi._httpCatchData.result.user.point) < int.Parse(ConstantsApi._httpCatchData.result.food[int.Parse(_useID) - 1].point))
+        // This check uses the on-screen total, which includes the points collected in this visit;
+        // FoodConnectAPI has sent those catches to the server first.
+        if (int.Parse(_pointText.text) < int.Parse(ConstantsApi._httpCatchData.result.food[int.Parse(_useID) - 1].point))
         {
             SingletonMonoBehaviour<CommonPopupManager>.Instance.Open(MessageConstants.JP_SHORTAGE);
             SingletonMonoBehaviour<LoadingManager>.Instance.SetActive(false);

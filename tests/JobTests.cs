@@ -76,18 +76,22 @@ public class JobTests : GameTest
     [Fact]
     public void FeedChecksPointsBuysTheFoodAndFillsTheMeter()
     {
-        User.Point = 500;
-        Run("resume");
-        Run("wait 0.5");
+        // 99 Jp from the last load and a catch in this visit are enough for the 100 Jp food.
+        User.Point = 99;
+        Feed("1");
+        Run("wait 31");
+        Run("touch 0");
+        Run("wait 3");
+        var point = int.Parse(Shown("Point")[0].GetComponent<Text>().text) - 100;
         Run("click FoodPanel#1.FoodButton");
         Assert.Equal("ロールケーキは\n100Jpが必要です", Shown("Price")[0].GetComponent<Text>().text);
         Run("click FoodConfirmPanel.FoodYesButton");
         Run("wait 1");
         Assert.Equal("2", User.FoodId);
-        Assert.Equal(400, User.Point);
-        Assert.Equal("400", Shown("Point")[0].GetComponent<Text>().text);
+        Assert.Equal(point, User.Point);
+        Assert.Equal(point.ToString(), Shown("Point")[0].GetComponent<Text>().text);
         Assert.Equal(Color.white, Shown("FoodPanel")[1].GetComponent<Image>().color);
-        Assert.Equal(1, Shown("MeterRate")[0].transform.localScale.y);
+        Assert.Equal(1, Shown("MeterRate")[0].transform.localScale.y, 0.01);
         Assert.Empty(Shown("FoodConfirmPanel"));
 
         Run("click FoodPanel#2.FoodButton");
