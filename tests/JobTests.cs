@@ -112,6 +112,12 @@ public class JobTests : GameTest
         Assert.Equal(0, User.Point);
         Assert.Equal(MessageConstants.REWARD_ITEMGET, Shown("Message")[0].GetComponent<Text>().text);
         Assert.Single(Shown("MeterRate"));
+        // The video's own resume has passed, so the next one reloads the room.
+        Run("pause");
+        User.Point = 777;
+        Run("resume");
+        Run("wait 0.5");
+        Assert.Equal("777", Shown("Point")[0].GetComponent<Text>().text);
     }
 
     [Fact]

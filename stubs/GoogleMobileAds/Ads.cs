@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): a plain ad service that shows no ads. A
-// loaded reward video, when shown, counts as watched to the end: it raises OnAdRewarded, then OnAdClosed.
+// loaded reward video, when shown, counts as watched to the end: as on a phone, the app goes to the background,
+// OnAdRewarded then OnAdClosed are raised, and the app comes back.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -41,9 +42,11 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             _loaded = false;
+            UnityEngine.Engine.SendPause(true);
             Console.WriteLine("reward video played");
             OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+            UnityEngine.Engine.SendPause(false);
         }
     }
 
