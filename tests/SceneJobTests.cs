@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Http;
@@ -177,12 +178,23 @@ public class SceneJobTests : GameTest
 
     class Settings : SingletonScriptableObject<Settings>
     {
+        public int volume;
     }
 
     [Fact]
     public void ScriptableSingletonStaysAbsentUntilSetThenKeepsTheValue()
     {
         Assert.Null(Settings.Instance);
+        var asset = Path.Combine(AppContext.BaseDirectory, "Resources", "_AssetSettings.asset");
+        File.WriteAllText(asset, "{\"volume\": 7}");
+        try
+        {
+            Assert.Equal(7, Settings.Instance.volume);
+        }
+        finally
+        {
+            File.Delete(asset);
+        }
         var settings = new Settings();
         Settings.Instance = settings;
         Assert.Same(settings, Settings.Instance);
