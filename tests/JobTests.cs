@@ -114,10 +114,7 @@ public class JobTests : GameTest
         Assert.Single(Shown("MeterRate"));
         // The video's own resume has passed, so the next one reloads the room.
         Run("pause");
-        User.Point = 777;
-        Run("resume");
-        Run("wait 0.5");
-        Assert.Equal("777", Shown("Point")[0].GetComponent<Text>().text);
+        ResumeReloadsTheRoom();
     }
 
     [Fact]
@@ -142,6 +139,12 @@ public class JobTests : GameTest
         Run("wait 3");
         Run("pause");
         Assert.Single(User.Catches);
+        ResumeReloadsTheRoom();
+    }
+
+    // A point changed on the server shows after the resume.
+    static void ResumeReloadsTheRoom()
+    {
         User.Point = 777;
         Run("resume");
         Run("wait 0.5");
