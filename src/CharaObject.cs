@@ -247,7 +247,11 @@ public class CharaObject : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.I
 		//リスナー削除.
 		GetComponent<uTools.TweenPosition>().onFinished.RemoveAllListeners();
 		//ポイントを表示.
-		SingletonMonoBehaviour<RoomMainSceneManager>.Instance.GetPoint(this.gameObject, _id, _prefsIndex, true);
+		// GetFinishFlag may already have awarded this character while it was in flight.
+		if (!_getFinish)
+		{
+			SingletonMonoBehaviour<RoomMainSceneManager>.Instance.GetPoint(this.gameObject, _id, _prefsIndex, true);
+		}
 		// Set after GetPoint so GetFinishFlag will not award the same character a second time.
 		_getFinish = true;
 	}

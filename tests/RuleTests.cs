@@ -252,6 +252,10 @@ public class RuleTests : GameTest
         Run("wait 31");
         Run("touch 0");
         Run("wait 0.5");
+        // Caught in flight, as leaving does; the end of the flight adds nothing more.
+        Run("click RoomMainSceneManager.GetCharaInstantly");
+        Run("wait 3");
+        Assert.Single(RoomMainSceneManager.Instance.GetCharaIDList());
         var caughtAtLoad = -1;
         UnityAction<Scene, LoadSceneMode> check = (scene, mode) => caughtAtLoad = User.Catches.Count;
         SceneManager.sceneLoaded += check;
