@@ -16,6 +16,10 @@ public class JobTests : GameTest
         Assert.Equal(20, ConstantsApi._httpCatchData.result.character.Count);
         Assert.Contains("sound played: SoundManager", Output.ToString());
         Assert.Empty(Shown("FadePanel"));
+        // Coming back to the title keeps the one BGM player.
+        Move("Title");
+        Run("wait 3");
+        Assert.Single(Shown("SoundManager"));
     }
 
     [Fact]
