@@ -988,7 +988,8 @@ public class RoomMainSceneManager : SingletonMonoBehaviour<RoomMainSceneManager>
             itemLimit = 86400;
         }
 
-        maxTime += itemLimit;
+        // Any other newest item allows no more time; itemLimit then still holds its timestamp.
+        maxTime += (itemID == "3" || itemID == "4") ? itemLimit : 0;
 
         var prefsProgress = 0;
         var chara = 0;

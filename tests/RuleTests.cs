@@ -87,6 +87,9 @@ public class RuleTests : GameTest
         InUse();
         Items(("4", "100"), ("3", "200"));
         Assert.Equal(1, Withered(51000));
+        // Any other newest item allows nothing more.
+        Items(("3", "100"), ("1", Now.ToString()));
+        Assert.Equal(3, Withered(9000));
     }
 
     [Fact]
