@@ -1141,7 +1141,7 @@ public class RoomMainSceneManager : SingletonMonoBehaviour<RoomMainSceneManager>
         {
             addChara = 10;
         }
-        else if (randChara > offset1B) // 残りは20
+        else if (randChara > offset1D) // 残りは20
         {
             addChara = 20;
         }

@@ -101,7 +101,9 @@ public class RuleTests : GameTest
         Assert.All(rolls, r => Assert.Contains(r, new[] { 1, 3, 4, 5 }));
         Assert.Contains(rolls, r => r != 1);
         InUse("4", "4", "4", "4");
-        Assert.Contains(Enumerable.Range(0, 3000).Select(_ => (int)Call("CreateRareCheck")), r => r > 5);
+        rolls = Enumerable.Range(0, 10000).Select(_ => (int)Call("CreateRareCheck")).ToList();
+        Assert.Contains(rolls, r => r > 5);
+        Assert.Contains(20, rolls);
     }
 
     [Fact]
