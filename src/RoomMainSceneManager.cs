@@ -825,10 +825,10 @@ public class RoomMainSceneManager : SingletonMonoBehaviour<RoomMainSceneManager>
 
             if (prefs_time != string.Empty)
             {
-                // Moves the base timestamp forward by the seconds counted so far. _progressTime
+                // Moves the base timestamp forward by the seconds used for spawns. _progressTime
                 // then keeps only the unused remainder, so the stored time plus the counter still
                 // equals now.
-                nextCreateTime = long.Parse(prefs_time) + (long)_progressTime;
+                nextCreateTime = long.Parse(prefs_time) + (long)_progressTime - mod;
             }
             else
             {
