@@ -10,7 +10,7 @@ public class SoundManager : MonoBehaviour {
     /// </summary>
     void Start () {
         // Coming back to this scene brings a new copy; the one kept from before already plays.
-        if (_instance != null && _instance != this) {
+        if (_instance != null) {
             Destroy(gameObject);
             return;
         }
